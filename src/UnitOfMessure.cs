@@ -1,0 +1,12 @@
+namespace GenLib.Periphery.Scale
+{
+    public enum UnitOfMessure
+    {
+        Kg,
+        Tonne,
+        Gram,
+        Pound,
+        Ounce,
+        Ton
+    }
+}

@@ -1,0 +1,9 @@
+namespace GenLib.Periphery.Scale
+{
+    public enum WeightType
+    {
+        Unknown,
+        Gross,
+        Net
+    }
+}
