@@ -11,9 +11,23 @@ namespace GenLib.Tests
     // Every test that writes to or captures standard error stays in this class, so none runs beside another.
     public class ScaleTests
     {
+        // Hands on one byte a read, as a serial line may, so that every payload arrives in pieces.
+        private class TrickleStream : MemoryStream
+        {
+            public TrickleStream(byte[] buffer)
+                : base(buffer)
+            {
+            }
+
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                return base.Read(buffer, offset, Math.Min(count, 1));
+            }
+        }
+
         private static List<WeightUpdatedEventArgs> Read(Func<DataProvider, ScaleDevice> create, string input)
         {
-            var provider = new DataProvider(new MemoryStream(Encoding.ASCII.GetBytes(input)));
+            var provider = new DataProvider(new TrickleStream(Encoding.ASCII.GetBytes(input)));
             var readings = new List<WeightUpdatedEventArgs>();
             create(provider).WeightUpdated += (sender, e) => readings.Add(e);
             provider.Run();
