@@ -19,7 +19,7 @@ namespace GenLib.Periphery.Scale
             : base(provider, "Nuweigh JAC320 SB400")
         {
             ScaleType = ScaleType.NuweighJAC320SB400;
-            provider.LineSeparator = new string(new[] { '\u0002', '\u0003', '\r', '\r', '\n' });
+            provider.LineSeparator = new string(new[] { '\u0002', '\u0003', '\r', '\n' });
         }
 
         protected override bool ParseTextPayload(string payload, out string failReason)
