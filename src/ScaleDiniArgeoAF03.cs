@@ -48,7 +48,7 @@ namespace GenLib.Periphery.Scale
             }
 
             string statusField = parts[0].Trim();
-            string weightField = parts[1].Trim();
+            string weightTypeField = parts[1].Trim();
             string valueAmountField = parts[2].Trim();
             string valueUomField = parts[3].Trim();
 
@@ -60,11 +60,11 @@ namespace GenLib.Periphery.Scale
             }
 
             WeightType weightType = WeightType.Unknown;
-            if (string.Equals(weightField, "GS", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(weightTypeField, "GS", StringComparison.OrdinalIgnoreCase))
             {
                 weightType = WeightType.Gross;
             }
-            else if (string.Equals(weightField, "NT", StringComparison.OrdinalIgnoreCase))
+            else if (string.Equals(weightTypeField, "NT", StringComparison.OrdinalIgnoreCase))
             {
                 weightType = WeightType.Net;
             }
