@@ -76,7 +76,7 @@ namespace GenLib.Periphery.Scale
             var weightData = new WeightData(value, units);
 
             // Get the rest of the fields
-            String[] fields = payload.Substring(startIndex + unitsString.Length).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            String[] fields = payload.Substring(startIndex + unitsString.Length).Split(SpaceDelimiter, StringSplitOptions.RemoveEmptyEntries);
 
             WeightType weightType = WeightType.Unknown;
             if (fields.Length > 0)
